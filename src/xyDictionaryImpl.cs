@@ -249,6 +249,8 @@ namespace xyObjects {
 	
 		public xyDouble getXyDouble(string key) { return (xyDouble)this[key]; }
 	
+		public xyLong getXyLong(string key) { return (xyLong)this[key]; }
+	
 		public xyChar getXyChar(string key) { return (xyChar)this[key]; }
 	
 		public xyBoolean getXyBoolean(string key) { return (xyBoolean)this[key]; }
