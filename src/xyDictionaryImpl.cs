@@ -301,6 +301,7 @@ namespace xyObjects {
 		public xyObject put(string key, float f) {
 			xyObject r = (xyObject)this[key];
 			this[key] = new xyFloatImpl(f);
+			((xyObject)this[key]).setParent(this);
 			setChanged();
 			return r;
 		}
@@ -308,6 +309,7 @@ namespace xyObjects {
 		public xyObject put(string key, int i) {
 			xyObject r = (xyObject)this[key];
 			this[key] = new xyIntegerImpl(i);
+			((xyObject)this[key]).setParent(this);
 			setChanged();
 			return r;
 		}
@@ -315,6 +317,7 @@ namespace xyObjects {
 		public xyObject put(string key, double d) {
 			xyObject r = (xyObject)this[key];
 			this[key] = new xyDoubleImpl(d);
+			((xyObject)this[key]).setParent(this);
 			setChanged();
 			return r;
 		}
@@ -322,6 +325,7 @@ namespace xyObjects {
 		public xyObject put(string key, long l) {
 			xyObject r = (xyObject)this[key];
 			this[key] = new xyLongImpl(l);
+			((xyObject)this[key]).setParent(this);
 			setChanged();
 			return r;
 		}
@@ -329,6 +333,7 @@ namespace xyObjects {
 		public xyObject put(string key, char c) {
 			xyObject r = (xyObject)this[key];
 			this[key] = new xyCharImpl(c);
+			((xyObject)this[key]).setParent(this);
 			setChanged();
 			return r;
 		}
@@ -336,6 +341,7 @@ namespace xyObjects {
 		public xyObject put(string key, bool b) {
 			xyObject r = (xyObject)this[key];
 			this[key] = new xyBooleanImpl(b);
+			((xyObject)this[key]).setParent(this);
 			setChanged();
 			return r;
 		}
@@ -343,6 +349,7 @@ namespace xyObjects {
 		public xyObject put(string key, short s) {
 			xyObject r = (xyObject)this[key];
 			this[key] = new xyShortImpl(s);
+			((xyObject)this[key]).setParent(this);
 			setChanged();
 			return r;
 		}
@@ -350,6 +357,7 @@ namespace xyObjects {
 		public xyObject put(string key, byte b) {
 			xyObject r = (xyObject)this[key];
 			this[key] = new xyByteImpl(b);
+			((xyObject)this[key]).setParent(this);
 			setChanged();
 			return r;
 		}
