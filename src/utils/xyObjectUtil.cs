@@ -97,7 +97,7 @@ namespace xyObjects.utils {
 		private static void addXyObject(xyObject anXYObject, XmlNode element,
 			string aNodeName, Dictionary<XmlNode, xyObject> userData) {
 		
-			XmlDocument doc = element.OwnerDocument;
+			XmlDocument doc = element is XmlDocument ? (XmlDocument)element : element.OwnerDocument;
 
 			if (isPrimitive(anXYObject)) {
 				string s = "" + anXYObject;
