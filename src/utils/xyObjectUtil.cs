@@ -51,6 +51,7 @@ namespace xyObjects.utils {
 					read++;
 				}
 			}
+			Array.Resize(ref buffer, read);
 			return buffer;
 		}
 	
