@@ -272,6 +272,8 @@ namespace xyObjects.Tests {
 				File.WriteAllText(Path.Combine(folder, "other.txt"), "not a record");
 
 				Assert.True(first.equals(xyObjectUtil.deserialize(Path.Combine(folder, "first.sfd"))));
+				// the file is let go once read
+				new FileStream(Path.Combine(folder, "first.sfd"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
 				xyDictionary[] all = xyObjectUtil.loadXYObjectFromSFD(folder);
 				Assert.Equal(2, all.Length);
 				Assert.Contains(all, o => o.equals(first));

@@ -12,7 +12,7 @@ namespace xyObjects.utils {
 	
 		public static xyObject deserialize(string aFilename) {
 			// load xyObject file
-			FileStream fs = new FileStream(aFilename, FileMode.Open);
+			using FileStream fs = new FileStream(aFilename, FileMode.Open);
 			byte[] byteObject = ReadFully(fs, -1);
         
 			return new xyDictionaryImpl(byteObject, 0);
