@@ -71,11 +71,11 @@ namespace xyObjects {
 							currentObject = new xyDictionaryImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 2:
+						case xyArrayImpl.TYPE:
 							currentObject = new xyArrayImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 3:
+						case xyStringImpl.TYPE:
 							currentObject = new xyStringImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
@@ -91,7 +91,7 @@ namespace xyObjects {
 							currentObject = new xyDoubleImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 7:
+						case xyLongImpl.TYPE:
 							currentObject = new xyLongImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
@@ -99,19 +99,19 @@ namespace xyObjects {
 							currentObject = new xyCharImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 9:
+						case xyBooleanImpl.TYPE:
 							currentObject = new xyBooleanImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 10:
+						case xyShortImpl.TYPE:
 							currentObject = new xyShortImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 11:
+						case xyByteImpl.TYPE:
 							currentObject = new xyByteImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 12:
+						case xyBinaryImpl.TYPE:
 							currentObject = new xyBinaryImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
@@ -175,11 +175,11 @@ namespace xyObjects {
 							currentObject = new xyDictionaryImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 2:
+						case xyArrayImpl.TYPE:
 							currentObject = new xyArrayImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 3:
+						case xyStringImpl.TYPE:
 							currentObject = new xyStringImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
@@ -195,7 +195,7 @@ namespace xyObjects {
 							currentObject = new xyDoubleImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 7:
+						case xyLongImpl.TYPE:
 							currentObject = new xyLongImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
@@ -203,19 +203,19 @@ namespace xyObjects {
 							currentObject = new xyCharImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 9:
+						case xyBooleanImpl.TYPE:
 							currentObject = new xyBooleanImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 10:
+						case xyShortImpl.TYPE:
 							currentObject = new xyShortImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 11:
+						case xyByteImpl.TYPE:
 							currentObject = new xyByteImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
-						case 12:
+						case xyBinaryImpl.TYPE:
 							currentObject = new xyBinaryImpl(bytes, currentIndex);
 							currentIndex += currentObject.getBinarySize();
 							break;
@@ -428,7 +428,7 @@ namespace xyObjects {
 		
 			// write total size
 			int binarySize = _binarySize - 7;
-			Array.Copy(BitConverter.GetBytes((int)binarySize), 0, bytes, offset+3, 4);
+			Array.Copy(BitConverter.GetBytes(binarySize), 0, bytes, offset+3, 4);
 		
 			// write data
 			int currentOffset = offset + 7;
@@ -436,7 +436,7 @@ namespace xyObjects {
 			foreach (string key in Keys) {
 				// write key
 				int keySize = Encoding.UTF8.GetBytes(key).Length;
-				bytes[currentOffset] = 3;
+				bytes[currentOffset] = xyStringImpl.TYPE;
 				Array.Copy(BitConverter.GetBytes(keySize), 0, bytes, currentOffset+1, 4);
                             
 				byte[] _key = Encoding.UTF8.GetBytes(key);
