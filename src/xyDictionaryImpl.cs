@@ -444,35 +444,35 @@ namespace xyObjects {
 				currentOffset += keySize + 5;
             
 				// write value
-				xyObject tmp = (xyObject)this[key];
-				int tmpSize = tmp.getBinarySize();
-				if (tmp is xyDictionaryImpl) {
-					((xyDictionaryImpl)tmp).writeBytes(bytes, currentOffset);
-				} else if (tmp is xyArrayImpl) {
-					((xyArrayImpl)tmp).writeBytes(bytes, currentOffset);
-				} else if (tmp is xyStringImpl) {
-					((xyStringImpl)tmp).writeBytes(bytes, currentOffset);
-				} else if (tmp is xyFloatImpl) {
-					((xyFloatImpl)tmp).writeBytes(bytes, currentOffset);
-				} else if (tmp is xyIntegerImpl) {
-					((xyIntegerImpl)tmp).writeBytes(bytes, currentOffset);
-				} else if (tmp is xyDoubleImpl) {
-					((xyDoubleImpl)tmp).writeBytes(bytes, currentOffset);
-				} else if (tmp is xyLongImpl) {
-					((xyLongImpl)tmp).writeBytes(bytes, currentOffset);
-				} else if (tmp is xyCharImpl) {
-					((xyCharImpl)tmp).writeBytes(bytes, currentOffset);
-				} else if (tmp is xyBooleanImpl) {
-					((xyBooleanImpl)tmp).writeBytes(bytes, currentOffset);
-				} else if (tmp is xyShortImpl) {
-					((xyShortImpl)tmp).writeBytes(bytes, currentOffset);
-				} else if (tmp is xyByteImpl) {
-					((xyByteImpl)tmp).writeBytes(bytes, currentOffset);
-				} else if (tmp is xyBinaryImpl) {
-					((xyBinaryImpl)tmp).writeBytes(bytes, currentOffset);
+				xyObject value = (xyObject)this[key];
+				int valueSize = value.getBinarySize();
+				if (value is xyDictionaryImpl) {
+					((xyDictionaryImpl)value).writeBytes(bytes, currentOffset);
+				} else if (value is xyArrayImpl) {
+					((xyArrayImpl)value).writeBytes(bytes, currentOffset);
+				} else if (value is xyStringImpl) {
+					((xyStringImpl)value).writeBytes(bytes, currentOffset);
+				} else if (value is xyFloatImpl) {
+					((xyFloatImpl)value).writeBytes(bytes, currentOffset);
+				} else if (value is xyIntegerImpl) {
+					((xyIntegerImpl)value).writeBytes(bytes, currentOffset);
+				} else if (value is xyDoubleImpl) {
+					((xyDoubleImpl)value).writeBytes(bytes, currentOffset);
+				} else if (value is xyLongImpl) {
+					((xyLongImpl)value).writeBytes(bytes, currentOffset);
+				} else if (value is xyCharImpl) {
+					((xyCharImpl)value).writeBytes(bytes, currentOffset);
+				} else if (value is xyBooleanImpl) {
+					((xyBooleanImpl)value).writeBytes(bytes, currentOffset);
+				} else if (value is xyShortImpl) {
+					((xyShortImpl)value).writeBytes(bytes, currentOffset);
+				} else if (value is xyByteImpl) {
+					((xyByteImpl)value).writeBytes(bytes, currentOffset);
+				} else if (value is xyBinaryImpl) {
+					((xyBinaryImpl)value).writeBytes(bytes, currentOffset);
 				}
 			
-				currentOffset += tmpSize;
+				currentOffset += valueSize;
 			}
 		}
 	
