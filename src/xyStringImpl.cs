@@ -17,7 +17,7 @@ namespace xyObjects
     [Serializable]
     public class xyStringImpl : xyString
     {
-        public const byte TYPE = (byte)3;
+        public const byte TYPE = 3;
 
         private byte[] _data;
         private xyObject _parent;
