@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 using xyObjects;
@@ -60,7 +59,7 @@ namespace xyObjects.utils {
 		
 			XmlDocument doc = new XmlDocument();
 		
-			(userData as IDictionary).Add(doc, anXYObject);
+			userData.Add(doc, anXYObject);
 		
 			addXyObject (anXYObject, doc, aRootName, userData);
 		
@@ -80,9 +79,8 @@ namespace xyObjects.utils {
 	
 
 		public static xyDictionary[] loadXYObjectFromSFD(string aPath) {
-			string directory = aPath;
 			List<xyDictionary> vec = new List<xyDictionary>();
-			string[] files = Directory.GetFiles(directory, "*.sfd");
+			string[] files = Directory.GetFiles(aPath, "*.sfd");
 			foreach (string filename in files) {
 				xyDictionary xyObj =
 					(xyDictionary) deserialize(filename);
@@ -102,12 +100,11 @@ namespace xyObjects.utils {
 
 			if (isPrimitive(anXYObject)) {
 				string s = "" + anXYObject;
-				string aName = aNodeName;
 			
-				XmlElement current = doc.CreateElement(aName);
+				XmlElement current = doc.CreateElement(aNodeName);
 				current.InnerText = s;
 			
-				(userData as IDictionary).Add(current, anXYObject);
+				userData.Add(current, anXYObject);
 			
 				element.AppendChild(current);
 			} else if (anXYObject is xyDictionary) {
