@@ -68,7 +68,7 @@ namespace xyObjects.utils {
 
 		public static XmlDocument getDocument(xyObject anXYObject,
 			Dictionary<XmlNode, xyObject> userData) {
-			return getDocument(anXYObject, "xyObject", userData);
+			return getDocument(anXYObject, ROOT_NAME, userData);
 		}
 	
 		public static xyObject getXyObject(XmlNode aNode,
