@@ -9,8 +9,8 @@ using xyObjects.utils;
 using Xunit;
 
 namespace xyObjects.Tests {
-	// One test a job of ../shared/JOBS.md, then the record format and the malformed records.
-	public class JobTests {
+	// One test for each use of the library, then the record format and the malformed records.
+	public class xyObjectsTests {
 
 		// every kind of value, an empty dictionary, and an array holding a dictionary
 		static xyDictionaryImpl tree() {
