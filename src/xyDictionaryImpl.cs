@@ -291,9 +291,9 @@ namespace xyObjects {
 
 		public xyObject put(string key, string s) {
 			xyObject r = (xyObject)this[key];
-			xyString _o = new xyStringImpl(s);
-			_o.setParent(this);
-			this[key] = _o;
+			xyString value = new xyStringImpl(s);
+			value.setParent(this);
+			this[key] = value;
 			setChanged();
 			return r;
 		}
@@ -364,9 +364,9 @@ namespace xyObjects {
 
 		public xyObject put(string key, byte[] bytes) {
 			xyObject r = (xyObject)this[key];
-			xyBinary _o = new xyBinaryImpl(bytes);
-			_o.setParent(this);
-			this[key] = _o;
+			xyBinary value = new xyBinaryImpl(bytes);
+			value.setParent(this);
+			this[key] = value;
 			setChanged();
 			return r;
 		}
@@ -439,8 +439,8 @@ namespace xyObjects {
 				bytes[currentOffset] = xyStringImpl.TYPE;
 				Array.Copy(BitConverter.GetBytes(keySize), 0, bytes, currentOffset+1, 4);
                             
-				byte[] _key = Encoding.UTF8.GetBytes(key);
-				Array.Copy(_key, 0, bytes, currentOffset+5, _key.Length);
+				byte[] keyBytes = Encoding.UTF8.GetBytes(key);
+				Array.Copy(keyBytes, 0, bytes, currentOffset+5, keyBytes.Length);
 				currentOffset += keySize + 5;
             
 				// write value

@@ -45,8 +45,8 @@ namespace xyObjects {
 	
 		public void writeBytes(byte[] bytes, int offset) {
 			bytes[offset] = TYPE;
-			byte[] _bytes = BitConverter.GetBytes(_data);
-			Array.Copy(_bytes, 0, bytes, offset+1, _bytes.Length);
+			byte[] dataBytes = BitConverter.GetBytes(_data);
+			Array.Copy(dataBytes, 0, bytes, offset+1, dataBytes.Length);
 		}
 
 		public void setChanged() { /* do nothing */ }
